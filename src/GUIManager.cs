@@ -117,6 +117,7 @@ public class GUIManager : MonoBehaviour {
 
 	public void OnQuit()
 	{
+		GameManager.Instance.mainstate = GameManager.MainStates.QUIT;
 	}
 
     /// <summary>
