@@ -177,7 +177,7 @@ public class GUIManager : MonoBehaviour {
     public void OnResume()
     {
         GameManager.Instance.mainstate = GameManager.MainStates.GAME;
-        Time.timeScale = 1;
+        Time.timeScale = slowmotionTimmer ? slowTime : 1;
     }
 
     /// <summary>
@@ -314,6 +314,8 @@ public class GUIManager : MonoBehaviour {
                 slowMotion.SetActive(true);
                 brake.SetActive(true);
                 resetCar.SetActive(true);
+                left.SetActive(false);
+                right.SetActive(false);
             }
             // The lap counts down in scaled time, so slow motion makes it last longer in real
             // seconds.

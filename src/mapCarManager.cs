@@ -196,6 +196,9 @@ public class mapCarManager : MonoBehaviour {
 	}
 	public void carCam()
 	{
+		// No car is built before the first race, and a test drive's car is destroyed when it ends.
+		if( !currCar )
+			return;
 		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<CamSmoothFollow>().target = currCar.transform;
 	}
 	/// <summary>
@@ -247,6 +250,7 @@ public class mapCarManager : MonoBehaviour {
 	public void onCarNext()
 	{
 		mapvalue = 1;
+		PlayerPrefs.SetInt( "ppMapVal", mapvalue );
 		map1.SetActive(true);
 		map2.SetActive(false);
 		map_Carselection.SetActive(false);
@@ -294,11 +298,13 @@ public class mapCarManager : MonoBehaviour {
 		{	map2.SetActive(false);
 			map1.SetActive(true);
 			mapvalue = 1;
+			PlayerPrefs.SetInt( "ppMapVal", mapvalue );
 		}
 		else if(mapvalue == 1)
 		{	map2.SetActive(true);
 			map1.SetActive(false);
 			mapvalue = 2;
+			PlayerPrefs.SetInt( "ppMapVal", mapvalue );
 		}
 	}
 }

@@ -178,6 +178,7 @@ public class JobTests
         Start();
         Do("click GUIManager.OnPlay", "click GUIManager.OnCarNext");
         Assert.True(Shown("map1") && !Shown("map2"));
+        Assert.DoesNotContain("Exception", log.ToString());
         Do("click mapCarManager.mapSelectNext");
         Assert.True(Shown("map2") && !Shown("map1"));
         Do("click mapCarManager.mapSelectNext");
@@ -339,7 +340,7 @@ public class JobTests
     public void PauseResumeRestartWithTheSavedCarAndBackToTheMenu()
     {
         Start("carsLock2=1\ntotalCoins=100");
-        Do("click GUIManager.OnPlay", "click mapCarManager.nextCar", "click mapCarManager.nextCar", "click GUIManager.OnCarNext", "click GUIManager.StartLevel", "run 5");
+        Do("click GUIManager.OnPlay", "click mapCarManager.nextCar", "click mapCarManager.nextCar", "click GUIManager.OnCarNext", "click mapCarManager.mapSelectPrevious", "click GUIManager.StartLevel", "run 5");
         Do("click GUIManager.OnPause");
         Expect(PAUSE, "pause");
         Assert.True(Shown("restartButtonPause"));
@@ -353,10 +354,13 @@ public class JobTests
         Do("click GUIManager.OnPause", "click GUIManager.OnRestart", "run 0.1");
         Expect(GAME, "gameHUD");
         Assert.Equal("car2(Clone)", Car.name);
+        Assert.Equal(2, mapCarManager.instance.mapvalue);
         Assert.True(GUIManager.Instance.GO123);
         Do("click GUIManager.OnGotoMenu", "run 0.1");
         Expect(MENU, "mainMenu");
-        Do("click GUIManager.OnPlay", "click mapCarManager.TestDrive", "click GUIManager.OnPause");
+        Do("click GUIManager.OnPlay", "click GUIManager.OnCarNext", "click GUIManager.StartLevel", "click GUIManager.OnPause", "click GUIManager.OnRestart", "run 0.1");
+        Assert.Equal(1, mapCarManager.instance.mapvalue);
+        Do("click GUIManager.OnGotoMenu", "run 0.1", "click GUIManager.OnPlay", "click mapCarManager.TestDrive", "click GUIManager.OnPause");
         Assert.False(Shown("restartButtonPause"));
     }
 
