@@ -66,9 +66,8 @@ public class GUIManager : MonoBehaviour {
 	// Use this for initialization..
 	void Start () 
     {
-        // -1 is SleepTimeout.NeverSleep. It keeps the screen on, since tilt steering gives no
-        // touches.
-        Screen.sleepTimeout = -1;
+        // Keeps the screen on, since tilt steering gives no touches.
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         slowmotionTimmer = false;
         // The slow-motion budget starts full at 10 seconds of scaled time.
         slowmotiontime = 10;
@@ -88,7 +87,7 @@ public class GUIManager : MonoBehaviour {
             GameObject.FindGameObjectWithTag("carMainObject").GetComponent<CarMain>().getConntrolValue(false);
             onTiltImage.SetActive(false);
         }
-      Screen.sleepTimeout = -1;
+      Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 
     public void getBestScore() {
