@@ -321,7 +321,7 @@ public class GUIManager : MonoBehaviour {
             totalTime -= Time.deltaTime;
             timmerGo.text = string.Empty;
             // The cast truncates, so 59.9 seconds shows as 00:59.
-            timmer.text = string.Empty + ScoreManager.Instance.GetTimeString((int)totalTime);
+            timmer.text = ScoreManager.Instance.GetTimeString((int)totalTime);
             if (totalTime <= 0)
             {
                 gameOver();
@@ -333,7 +333,7 @@ public class GUIManager : MonoBehaviour {
         if (GO123)
         {
             TimeGO123 -= Time.deltaTime;
-            timmerGo.text = string.Empty + TimeGO123.ToString("F0");
+            timmerGo.text = TimeGO123.ToString("F0");
             if (TimeGO123 <= 1)
             {
                 timmerGo.text = string.Format("GO");
